@@ -99,6 +99,26 @@ namespace ChromaPaint
             set { precisionLevel = value; }
         }
 
+        public int XCloneOffset
+        {
+            set { xCloneOffset = value; }
+        }
+
+        public int YCloneOffset
+        {
+            set { yCloneOffset = value; }
+        }
+
+        public bool DragMode
+        {
+            set { dragMode = value; }
+        }
+
+        public bool LockAlpha
+        {
+            set { lockAlpha = value; }
+        }
+
         /// <summary>
         /// A second Begin while a session is open is ignored; EndPaintSession must run before the
         /// mode can change.
@@ -114,8 +134,6 @@ namespace ChromaPaint
 
             switch (sessionMode) {
                 case ToolMode.Brush:
-                    // dragMode is never set in the shown code, so this branch only runs if it is
-                    // changed elsewhere in the class.
                     if (dragMode) {
                         float distance = TextureCoordinate.Distance(position, lastPastePosition);
                         // Ceiling so a gap shorter than one spacing still gets one stamp; e.g.

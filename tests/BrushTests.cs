@@ -150,5 +150,64 @@ namespace ChromaPaint.Tests
 
             Canvas.AssertColor (new Color (0.5f, 0.5f, 0, 1), canvas.GetPixel (5, 5));
         }
+
+        [Fact]
+        public void CloneCopiesThePixelsAtTheOffsetAlongTheStroke ()
+        {
+            Texture2D canvas = Canvas.Filled (32, 32, White);
+            Color blue = new Color (0, 0, 1, 1);
+            canvas.SetPixel (20, 12, blue);
+            canvas.SetPixel (22, 12, Color.green);
+            Brush brush = Canvas.Brush (1, canvas);
+            brush.XCloneOffset = 10;
+            brush.YCloneOffset = 2;
+
+            brush.BeginPaintSession (Brush.ToolMode.Clone, new TextureCoordinate (10, 10));
+            brush.UpdatePaintSession (new TextureCoordinate (12, 10));
+
+            Canvas.AssertColor (blue, canvas.GetPixel (10, 10));
+            Canvas.AssertColor (White, canvas.GetPixel (11, 10));
+            Canvas.AssertColor (Color.green, canvas.GetPixel (12, 10));
+        }
+
+        [Theory]
+        [InlineData (Brush.ToolMode.Brush)]
+        [InlineData (Brush.ToolMode.Erase)]
+        public void DragModeJoinsTheLastStrokeToTheNewPressPoint (Brush.ToolMode mode)
+        {
+            Texture2D canvas = Canvas.Filled (32, 32, White);
+            Brush brush = Canvas.Brush (1, canvas);
+            brush.BeginPaintSession (mode, new TextureCoordinate (5, 5));
+            brush.EndPaintSession ();
+
+            brush.DragMode = true;
+            brush.BeginPaintSession (mode, new TextureCoordinate (5, 15));
+
+            Color stamped = mode == Brush.ToolMode.Brush ? Color.red : new Color (1, 1, 1, 0);
+            Canvas.AssertColor (stamped, canvas.GetPixel (5, 10));
+            Canvas.AssertColor (stamped, canvas.GetPixel (5, 15));
+            Canvas.AssertColor (White, canvas.GetPixel (5, 16));
+        }
+
+        [Fact]
+        public void LockAlphaChangesTheColourButKeepsEachPixelsAlpha ()
+        {
+            Texture2D canvas = Canvas.Filled (16, 16, new Color (1, 1, 1, 0.5f));
+            Brush brush = Canvas.Brush (3, canvas);
+            brush.LockAlpha = true;
+
+            brush.BeginPaintSession (Brush.ToolMode.Brush, new TextureCoordinate (5, 5));
+            brush.EndPaintSession ();
+            Canvas.AssertColor (new Color (1, 0, 0, 0.5f), canvas.GetPixel (5, 5));
+
+            brush.BeginPaintSession (Brush.ToolMode.Erase, new TextureCoordinate (5, 5));
+            brush.EndPaintSession ();
+            Canvas.AssertColor (new Color (1, 0, 0, 0.5f), canvas.GetPixel (5, 5));
+
+            brush.Color = new Color (0, 0, 1, 1);
+            brush.BeginPaintSession (Brush.ToolMode.Bucket, new TextureCoordinate (5, 5));
+            Canvas.AssertColor (new Color (0, 0, 1, 0.5f), canvas.GetPixel (5, 5));
+            Canvas.AssertColor (new Color (0, 0, 1, 0.5f), canvas.GetPixel (12, 12));
+        }
     }
 }

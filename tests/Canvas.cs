@@ -1,4 +1,3 @@
-using ChromaPaint;
 using UnityEngine;
 using Xunit;
 
@@ -28,13 +27,8 @@ namespace ChromaPaint.Tests
         public static void AssertColor (Color expected, Color actual)
         {
             for (int c = 0; c < 4; c++) {
-                Assert.True (System.Math.Abs (expected[c] - actual[c]) <= 1f / 255f, "expected " + Show (expected) + ", got " + Show (actual));
+                Assert.Equal (expected[c], actual[c], 1f / 255f);
             }
-        }
-
-        static string Show (Color color)
-        {
-            return "(" + color.r + ", " + color.g + ", " + color.b + ", " + color.a + ")";
         }
     }
 }
