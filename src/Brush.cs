@@ -255,6 +255,11 @@ namespace ChromaPaint
                     // onto the stamp; the index stays below the cookie width because x never
                     // reaches size.
                     Color decalColor = cookie.GetPixel ((int)(normWidth * cookie.width), (int)(normHeight * cookie.height));
+                    // No coverage leaves the pixel as it is; over a fully transparent pixel the
+                    // colour weight below would be 0 / 0.
+                    if (color.a * decalColor.a == 0) {
+                        continue;
+                    }
                     Color valueColor = default(Color);
                     if (useFillImage && fillImage != null) {
                         Color fillColor = fillImage.GetPixel ((int)(normWidth * fillImage.width), (int)(normHeight * fillImage.height));

@@ -31,6 +31,12 @@ namespace ChromaPaint.Tests
             brush.UpdatePaintSession (new TextureCoordinate (30, 10));
             Canvas.AssertColor (White, canvas.GetPixel (25, 10));
             Canvas.AssertColor (White, canvas.GetPixel (30, 10));
+
+            // A stroke with no alpha leaves even a fully transparent pixel as it was.
+            canvas.SetPixel (25, 20, new Color (0.2f, 0.4f, 0.6f, 0));
+            brush.Color = new Color (1, 0, 0, 0);
+            brush.BeginPaintSession (Brush.ToolMode.Brush, new TextureCoordinate (25, 20));
+            Canvas.AssertColor (new Color (0.2f, 0.4f, 0.6f, 0), canvas.GetPixel (25, 20));
         }
 
         [Fact]
