@@ -153,10 +153,10 @@ namespace ChromaPaint
                     break;
                 case ToolMode.Erase:
                     if (dragMode) {
-                        float dist = TextureCoordinate.Distance(position, lastPastePosition);
-                        int dcount = Mathf.CeilToInt (dist / spacing);
+                        float distance = TextureCoordinate.Distance(position, lastPastePosition);
+                        int decalCountDragging = Mathf.CeilToInt (distance / spacing);
 
-                        EraseStreak (lastPastePosition.x, lastPastePosition.y, position.x, position.y, dcount);
+                        EraseStreak (lastPastePosition.x, lastPastePosition.y, position.x, position.y, decalCountDragging);
                     } else {
                         Erase (position.x, position.y);
                     }
