@@ -236,8 +236,8 @@ namespace ChromaPaint
 
             for (int x = 0; x < size; x++) {
                 for (int y = 0; y < size; y++) {
-                    float normWidth = (float)x / (float)size;
-                    float normHeight = (float)y / (float)size;
+                    float normWidth = (float)x / size;
+                    float normHeight = (float)y / size;
                     int tx = xPosition + x - (int)(size * 0.5f);
                     int ty = yPosition + y - (int)(size * 0.5f);
                     // With Clamp, off-image pixels are skipped; with other wrap modes
@@ -294,8 +294,8 @@ namespace ChromaPaint
 
             for (int x = 0; x < size; x++) {
                 for (int y = 0; y < size; y++) {
-                    float normWidth = (float)x / (float)size;
-                    float normHeight = (float)y / (float)size;
+                    float normWidth = (float)x / size;
+                    float normHeight = (float)y / size;
                     int tx = xPosition + x - (int)(size * 0.5f);
                     int ty = yPosition + y - (int)(size * 0.5f);
                     if (clampMode) {
@@ -330,8 +330,8 @@ namespace ChromaPaint
         {
             for (int x = 0; x < size; x++) {
                 for (int y = 0; y < size; y++) {
-                    float normWidth = (float)x / (float)size;
-                    float normHeight = (float)y / (float)size;
+                    float normWidth = (float)x / size;
+                    float normHeight = (float)y / size;
                     int tx = xPosition + x - (int)(size * 0.5f);
                     int ty = yPosition + y - (int)(size * 0.5f);
                     if (mainImage.wrapMode == TextureWrapMode.Clamp) {
