@@ -308,10 +308,9 @@ namespace ChromaPaint
                     }
                     Color inColor = mainImage.GetPixel (tx, ty);
                     Color decalColor = cookie.GetPixel ((int)(normWidth * cookie.width), (int)(normHeight * cookie.height));
-                    float decalAlpha = decalColor.a;
                     // Only alpha fades toward zero; RGB stays so later repainting or unlock keeps
                     // the old colour.
-                    Color valueColor = Color.Lerp (inColor, new Color (inColor.r, inColor.g, inColor.b, 0), decalAlpha * color.a);
+                    Color valueColor = Color.Lerp (inColor, new Color (inColor.r, inColor.g, inColor.b, 0), decalColor.a * color.a);
                     if (lockAlpha) {
                         valueColor.a = inColor.a;
                     }
@@ -348,8 +347,7 @@ namespace ChromaPaint
                     // overlapping source and target areas can read pixels already changed by this
                     // stamp.
                     Color cloneColor = mainImage.GetPixel (tx + xOffset, ty + yOffset);
-                    float decalAlpha = decalColor.a;
-                    Color valueColor = Color.Lerp (inColor, cloneColor, decalAlpha * color.a);
+                    Color valueColor = Color.Lerp (inColor, cloneColor, decalColor.a * color.a);
                     if (lockAlpha) {
                         valueColor.a = inColor.a;
                     }

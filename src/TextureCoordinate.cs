@@ -19,10 +19,7 @@ namespace ChromaPaint {
         /// </summary>
         public static float Distance (TextureCoordinate a, TextureCoordinate b)
         {
-            Vector2 newVecA = new Vector2 (a.x, a.y);
-            Vector2 newVecB = new Vector2 (b.x, b.y);
-
-            return Vector2.Distance (newVecA, newVecB);
+            return Vector2.Distance (new Vector2 (a.x, a.y), new Vector2 (b.x, b.y));
         }
     }
 }
